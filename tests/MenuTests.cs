@@ -1,3 +1,4 @@
+using System.Net;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -6,6 +7,8 @@ public class MenuTests
 {
     static MenuTests()
     {
+        AdService.Serve("http://+:8090/", AppContext.BaseDirectory);
+        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:8090");
         SceneManager.scenes["Menu"] = Program.Menu;
     }
 
@@ -63,5 +66,30 @@ public class MenuTests
     public void AdShowsAdmobintersInterstitial()
     {
         Assert.Contains("InterstitialAd.Show YOUR_INTERSTITIAL_AD_UNIT_ID", Play(true, "Ad"));
+    }
+
+    [Fact]
+    public void GridShowsEachAppAndOpensItsStorePage()
+    {
+        var output = Play(true, "show");
+        string[] buttons = { "0 -460,0|Sky Hopper| sprite 64x64", "1 -230,0|Brick Rally| sprite 96x96", "2 0,0|Moon Miner| sprite 128x128", "3 230,0|Tank Duel| sprite 48x72", "4 460,0|Fish Frenzy| sprite 80x40", "5 -460,-300|Road Rush|" };
+        foreach (var button in buttons)
+        {
+            var parts = button.Split('|');
+            Assert.Contains($"      {parts[0]} 200x400\n        Background 0,0 0x0\n        Label 0,0 0x0 \"{parts[1]}\"\n        Icon 0,0 0x0{parts[2]}", output);
+        }
+        Assert.Contains("Poor Connection", output);
+        var opened = Assert.Single(Play(false, "3").Split('\n'), line => line.Contains("OpenURL"));
+        Assert.Equal("Application.OpenURL https://play.google.com/store/apps/details?id=com.example.tankduel", opened);
+    }
+
+    [Fact]
+    public void FirstLaunchReportsTheInstallOnce()
+    {
+        File.Delete("PlayerPrefs.txt");
+        Assert.Matches("\n\\d+\nCount\\+\\+\n", Play(true));
+        var output = Play(true);
+        Assert.Contains("Already installed", output);
+        Assert.DoesNotContain("Count++", output);
     }
 }
