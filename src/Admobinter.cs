@@ -10,6 +10,7 @@ public class Admobinter : MonoBehaviour
     // Loading begins when the scene starts so the ad can be ready by the time AdmobClick is
     // called.
     RequestInterstitial();
+    ShowBannerAd();
   }
 private void RequestInterstitial()
   {

@@ -65,7 +65,9 @@ public class MenuTests
     [Fact]
     public void AdShowsAdmobintersInterstitial()
     {
-        Assert.Contains("InterstitialAd.Show YOUR_INTERSTITIAL_AD_UNIT_ID", Play(true, "Ad"));
+        var output = Play(true, "Ad");
+        Assert.Contains("BannerView.LoadAd YOUR_BANNER_AD_UNIT_ID Banner Top", output);
+        Assert.Contains("InterstitialAd.Show YOUR_INTERSTITIAL_AD_UNIT_ID", output);
     }
 
     [Fact]
