@@ -42,6 +42,7 @@ public void AdmobClick()
     {
       // show the interstitial
       interstitial.Show();
+      RequestInterstitial();
       
            Debug.Log("SHOW AD XXX");
     }

@@ -49,7 +49,7 @@ public class Jsonstring : MonoBehaviour
         yield return www;
         jsonmy = www.text.ToString();
 
-        if (jsonmy != null)
+        if (!string.IsNullOrEmpty(jsonmy))
         {
             items = JsonMapper.ToObject(jsonmy);
 
@@ -149,13 +149,11 @@ public class Jsonstring : MonoBehaviour
     }
     void Update()
     {
-        if (Input.GetMouseButtonDown(2))
+        if (Input.GetMouseButton(2))
         {
-            // GetMouseButtonDown is true only on the press frame, so each click moves the
-            // container at most 10 * deltaTime toward that height.
             mainContainer.transform.position = Vector2.MoveTowards(mainContainer.transform.position, new Vector3(mainContainer.transform.position.x, 657, 0), 10 * Time.deltaTime);
         }
-        if (Input.GetMouseButtonDown(0))
+        if (Input.GetMouseButton(0))
         {
             mainContainer.transform.position = Vector2.MoveTowards(mainContainer.transform.position, new Vector3(mainContainer.transform.position.x, 0, 0), 10 * Time.deltaTime);
         }

@@ -22,7 +22,7 @@ public class InterstitialAd
     public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
     public void LoadAd(AdRequest request) { loaded = true; }
     public bool IsLoaded() => loaded;
-    public void Show() { Console.WriteLine("InterstitialAd.Show " + adUnitId); }
+    public void Show() { loaded = false; Console.WriteLine("InterstitialAd.Show " + adUnitId); }
 }
 
 public class BannerView

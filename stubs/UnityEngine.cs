@@ -221,7 +221,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetMouseButtonDown(int button) => PlayerLoop.mouse == button;
+        public static bool GetMouseButton(int button) => PlayerLoop.mouse == button;
     }
 
     public static class Debug
@@ -280,8 +280,8 @@ namespace UnityEngine
             for (int i = 0; i < 60; i++)
             {
                 Frame();
-                mouse = -1;
             }
+            mouse = -1;
         }
 
         static void Frame()

@@ -58,7 +58,7 @@ public class MenuTests
     [Fact]
     public void MiddleMouseScrollsTheContainerUpAndLeftMouseBack()
     {
-        Assert.Contains("Container 0,0.16666667 0x0", Play(true, "mouse 2", "show"));
+        Assert.Contains("Container 0,10 0x0", Play(true, "mouse 2", "show"));
         Assert.Contains("Container 0,0 0x0", Play(false, "mouse 0", "show"));
     }
 
