@@ -47,7 +47,7 @@ public class Jsonstring : MonoBehaviour
         wwwForm.AddField("packagename", "com.velneza.hillclimbracing");
         WWW www = new WWW(url, wwwForm);
         yield return www;
-        jsonmy = www.text.ToString();
+        jsonmy = www.text;
 
         if (!string.IsNullOrEmpty(jsonmy))
         {
@@ -68,7 +68,7 @@ public class Jsonstring : MonoBehaviour
                 // clone at -460, 300 lower.
                 if (mainContainer.transform.GetChild(0).transform.childCount <= i)
                 {
-                    GameObject btnn = (GameObject)Instantiate(mainContainer.transform.GetChild(0).transform.GetChild(i - 1).gameObject);
+                    GameObject btnn = Instantiate(mainContainer.transform.GetChild(0).transform.GetChild(i - 1).gameObject);
                     btnn.name = "" + i;
                     btnn.transform.SetParent(mainContainer.transform.GetChild(0).transform);
                     if (mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().anchoredPosition.x == -460)

@@ -22,7 +22,7 @@ public class SaveJson : MonoBehaviour
             wwwForm.AddField("packagename", "com.velneza.hillclimbracing");
             WWW www = new WWW(url, wwwForm);
             yield return www;
-            jsonmy = www.text.ToString();
+            jsonmy = www.text;
             Debug.Log(jsonmy);
 
             Debug.Log("Count++");
