@@ -17,7 +17,7 @@ public class Jsonstring : MonoBehaviour
     string[] packageNames;
     string[] appNames;
     WWWForm wwwForm;
-    string jsonmy;
+    string json;
     public GameObject mainContainer;
     Button[] btns;
 
@@ -47,11 +47,11 @@ public class Jsonstring : MonoBehaviour
         wwwForm.AddField("packagename", "com.velneza.hillclimbracing");
         WWW www = new WWW(url, wwwForm);
         yield return www;
-        jsonmy = www.text;
+        json = www.text;
 
-        if (!string.IsNullOrEmpty(jsonmy))
+        if (!string.IsNullOrEmpty(json))
         {
-            items = JsonMapper.ToObject(jsonmy);
+            items = JsonMapper.ToObject(json);
 
             // The arrays share an index with the grid: entry i fills child i and its button opens
             // packageNames[i].
@@ -68,28 +68,28 @@ public class Jsonstring : MonoBehaviour
                 // clone at -460, 300 lower.
                 if (mainContainer.transform.GetChild(0).transform.childCount <= i)
                 {
-                    GameObject btnn = Instantiate(mainContainer.transform.GetChild(0).transform.GetChild(i - 1).gameObject);
-                    btnn.name = "" + i;
-                    btnn.transform.SetParent(mainContainer.transform.GetChild(0).transform);
+                    GameObject btn = Instantiate(mainContainer.transform.GetChild(0).transform.GetChild(i - 1).gameObject);
+                    btn.name = "" + i;
+                    btn.transform.SetParent(mainContainer.transform.GetChild(0).transform);
                     if (mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().anchoredPosition.x == -460)
                     {
-                        btnn.GetComponent<RectTransform>().anchoredPosition = new Vector3(-230, mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().transform.localPosition.y, 0);
+                        btn.GetComponent<RectTransform>().anchoredPosition = new Vector3(-230, mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().transform.localPosition.y, 0);
                     }
                     else if (mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().anchoredPosition.x == -230)
                     {
-                        btnn.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().transform.localPosition.y, 0);
+                        btn.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().transform.localPosition.y, 0);
                     }
                     else if (mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().anchoredPosition.x == 0)
                     {
-                        btnn.GetComponent<RectTransform>().anchoredPosition = new Vector3(230, mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().transform.localPosition.y, 0);
+                        btn.GetComponent<RectTransform>().anchoredPosition = new Vector3(230, mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().transform.localPosition.y, 0);
                     }
                     else if (mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().transform.localPosition.x == 230)
                     {
-                        btnn.GetComponent<RectTransform>().transform.localPosition = new Vector3(460, mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().transform.localPosition.y, 0);
+                        btn.GetComponent<RectTransform>().transform.localPosition = new Vector3(460, mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().transform.localPosition.y, 0);
                     }
                     else if (mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().transform.localPosition.x == 460)
                     {
-                        btnn.GetComponent<RectTransform>().transform.localPosition = new Vector3(-460, mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().transform.localPosition.y - 300, 0);
+                        btn.GetComponent<RectTransform>().transform.localPosition = new Vector3(-460, mainContainer.transform.GetChild(0).transform.GetChild(i - 1).GetComponent<RectTransform>().transform.localPosition.y - 300, 0);
                     }
                 }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 public class SaveJson : MonoBehaviour
 {
     WWWForm wwwForm;
-    string jsonmy;
+    string json;
     string url = "http://adservice.example/prank_adservice/updatedownloadcount.php";
 
     // Use this for initialization
@@ -22,8 +22,8 @@ public class SaveJson : MonoBehaviour
             wwwForm.AddField("packagename", "com.velneza.hillclimbracing");
             WWW www = new WWW(url, wwwForm);
             yield return www;
-            jsonmy = www.text;
-            Debug.Log(jsonmy);
+            json = www.text;
+            Debug.Log(json);
 
             Debug.Log("Count++");
 
